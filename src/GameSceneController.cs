@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GameSceneController : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,7 @@
+public class SurferResult {
+	public string name;
+	public int score;
+	public SurferID id;
+	
+	public SurferResult () {}
+}
