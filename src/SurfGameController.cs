@@ -123,6 +123,10 @@ public class SurfGameController : MonoBehaviour {
         return number + SuffixLookup[number % 10];
     }
 	
+	public void ShowBonusText(string message, Vector3 position) {
+		ShowBonusText(message, position, Color.white);
+	}
+	
 	public void ShowBonusText(string message, Vector3 position, Color color, float scale = 1.0f) {
 		position.y -= 30;
 		GameObject newText = GameObject.Instantiate(bonusTextPrefab, position, Quaternion.identity) as GameObject;

@@ -1,0 +1,9 @@
+public enum SurferID {
+	Axle,
+	Biff,
+	Sergio,
+	Slater,
+	SurfAce,
+	You,
+	None
+}
