@@ -60,6 +60,7 @@ public class SurfResultsController : MonoBehaviour {
 		}
 		
 		yield return new WaitForSeconds(0.1f);
+		CanContinue();
 		yield return StartCoroutine(Fader.SkippableWait(6.0f));
 		
 		var gameModel = GameModel.GetInstance();

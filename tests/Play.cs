@@ -1,0 +1,28 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+// Starts a level of the example from nothing and runs frames, as the example does.
+static class Play {
+	public static void Start (string level, params string[] words) {
+		Host.Reset();
+		typeof(GameModel).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		UnityEngine.Random.InitState(1);
+		Levels.Register(words);
+		Application.LoadLevel(level);
+		Host.Frame();
+	}
+
+	public static void Frames (int count, params KeyCode[] keys) {
+		for (int i = 0; i < count; i++)
+			Host.Frame(keys);
+	}
+
+	public static string[] Texts () {
+		return Object.FindObjectsOfType<tk2dTextMesh>().Select(t => t.text).ToArray();
+	}
+
+	public static T Find<T> () where T : Component {
+		return Object.FindObjectsOfType<T>().First();
+	}
+}
