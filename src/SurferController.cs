@@ -215,7 +215,7 @@ public class SurferController : MonoBehaviour
 		lastInAir = false;
 
 		if (isPlayer) {
-			if (gameModel.hasHat) {
+			if (gameModel.hasHat || testHasHat) {
 				gameModel.pointsMultiplier = 1.5f;
 				turnSpeedInAir += 0.5f;
 				gravity -= 30;
@@ -223,7 +223,7 @@ public class SurferController : MonoBehaviour
 				surfSpeedConstantMultiplier += 0.0001f;
 			}
 
-			if (gameModel.newBoard) {
+			if (gameModel.newBoard || testNewBoard) {
 				turnSpeedInAir += 3;
 				gravity -= 30;
 				topSurfSpeed += 30;
@@ -235,12 +235,12 @@ public class SurferController : MonoBehaviour
 			topSurfSpeed += gameModel.topSpeedBoost;
 			surfSpeedConstantMultiplier += gameModel.constSpeedBoost;
 
-			if (gameModel.newBoard) {
+			if (gameModel.newBoard || testNewBoard) {
 				boardSpriteAnimator.GetComponent<tk2dSprite>().color = Color.red;
 			}
 
-			hasWrench = gameModel.hasWrench;
-			knowsTrick = gameModel.knowsTrick;
+			hasWrench = gameModel.hasWrench || testForceWrench;
+			knowsTrick = gameModel.knowsTrick || testKnowTrick;
 		}
 		else {
 			totalTrickPoints += Random.Range(100, 200);
@@ -684,7 +684,7 @@ public class SurferController : MonoBehaviour
 				bonusText = "ULTRA " + awesomeWord + " 1800!\n+500";
 				currentTrickPoints += 500;
 			}
-			else if (threeSixtiesSinceLaunch > 6) {
+			else if (threeSixtiesSinceLaunch >= 6) {
 				bonusText = "SPIN MASTA!\n+600";
 				currentTrickPoints += 600;
 			}

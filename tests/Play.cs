@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -13,9 +14,14 @@ static class Play {
 		Host.Frame();
 	}
 
-	public static void Frames (int count, params KeyCode[] keys) {
-		for (int i = 0; i < count; i++)
+	// Returns every text shown during those frames.
+	public static HashSet<string> Frames (int count, params KeyCode[] keys) {
+		var seen = new HashSet<string>();
+		for (int i = 0; i < count; i++) {
 			Host.Frame(keys);
+			seen.UnionWith(Texts());
+		}
+		return seen;
 	}
 
 	public static string[] Texts () {
