@@ -37,29 +37,23 @@ public class GoTweenConfig {
 	internal Action<AbstractGoTween> onCompleteHandler;
 
 	public GoTweenConfig position (Vector3 end) {
-		properties.Add(target => {
-			Transform t = (Transform)target;
-			Vector3 start = t.position;
-			return f => t.position = start + (end - start) * f;
-		});
-		return this;
+		return vectorProp(t => t.position, (t, v) => t.position = v, end);
 	}
 
 	public GoTweenConfig localPosition (Vector3 end) {
-		properties.Add(target => {
-			Transform t = (Transform)target;
-			Vector3 start = t.localPosition;
-			return f => t.localPosition = start + (end - start) * f;
-		});
-		return this;
+		return vectorProp(t => t.localPosition, (t, v) => t.localPosition = v, end);
 	}
 
 	// Euler angles in degrees.
 	public GoTweenConfig localRotation (Vector3 end) {
+		return vectorProp(t => t.localEulerAngles, (t, v) => t.localEulerAngles = v, end);
+	}
+
+	GoTweenConfig vectorProp (Func<Transform, Vector3> get, Action<Transform, Vector3> set, Vector3 end) {
 		properties.Add(target => {
 			Transform t = (Transform)target;
-			Vector3 start = t.localEulerAngles;
-			return f => t.localEulerAngles = start + (end - start) * f;
+			Vector3 start = get(t);
+			return f => set(t, start + (end - start) * f);
 		});
 		return this;
 	}

@@ -39,10 +39,9 @@ namespace Prime31.StateKit {
 		}
 
 		// Leaves the current state and begins R.
-		public R changeState<R> () where R : SKState<T> {
+		public void changeState<R> () where R : SKState<T> {
 			currentState = states[typeof(R)];
 			currentState.begin();
-			return (R)currentState;
 		}
 	}
 }

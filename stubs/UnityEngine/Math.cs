@@ -64,7 +64,6 @@ namespace UnityEngine {
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Abs (float f) { return Math.Abs(f); }
 		public static float Min (float a, float b) { return Math.Min(a, b); }
-		public static int Min (int a, int b) { return Math.Min(a, b); }
 		public static float Max (float a, float b) { return Math.Max(a, b); }
 		public static int Max (int a, int b) { return Math.Max(a, b); }
 		public static float Clamp01 (float f) { return Math.Clamp(f, 0f, 1f); }

@@ -5,14 +5,14 @@ using UnityEngine;
 
 public class tk2dSpriteAnimator : MonoBehaviour {
 	public tk2dSpriteAnimation Library;
-	public int DefaultClipId;
 	public event Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 
 	float clipTime;
 	bool playing;
 	bool paused;
 
-	public tk2dSpriteAnimationClip DefaultClip { get { return Library.clips[DefaultClipId]; } }
+	// The library's first clip.
+	public tk2dSpriteAnimationClip DefaultClip { get { return Library.clips[0]; } }
 	public tk2dSpriteAnimationClip CurrentClip { get; private set; }
 	public int CurrentFrame { get; private set; }
 	public tk2dSprite Sprite { get { return GetComponent<tk2dSprite>(); } }
