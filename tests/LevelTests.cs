@@ -61,18 +61,26 @@ public class LevelTests {
 
 	[Fact]
 	public void RockPaperScissorsSeriesEndsAtTwoWins () {
-		Play.Start("RockPaperScissors");
-		var rps = Play.Find<RockPaperScissorsController>();
 		var seen = new HashSet<string>();
-		for (int i = 0; i < 3000 && (rps.gameRunning || i == 0); i++) {
-			Play.Frames(1, i % 2 == 0 ? KeyCode.R : KeyCode.S);
-			seen.UnionWith(Play.Texts());
-		}
+		var rps = PlaySeries(false, seen);
 		Assert.False(rps.gameRunning);
 		Assert.False(rps.uiContainer.activeSelf);
 		Assert.Equal(2, System.Math.Max(rps.wins, rps.losses));
 		Assert.Contains("you\nWins: " + rps.wins, seen);
 		Assert.Contains("surf ace\nWins: " + rps.losses, seen);
 		Assert.Contains(rps.playerWon ? "Win!!!" : "Lose!!!", seen);
+
+		rps = PlaySeries(true, seen);
+		Assert.True(rps.playerWon);
+		Assert.Equal(0, rps.losses);
+	}
+
+	static RockPaperScissorsController PlaySeries (bool riggedPlayerWin, HashSet<string> seen) {
+		Play.Start("RockPaperScissors");
+		var rps = Play.Find<RockPaperScissorsController>();
+		rps.riggedPlayerWin = riggedPlayerWin;
+		for (int i = 0; i < 3000 && (rps.gameRunning || i == 0); i++)
+			seen.UnionWith(Play.Frames(1, i % 2 == 0 ? KeyCode.R : KeyCode.S));
+		return rps;
 	}
 }
