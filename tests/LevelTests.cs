@@ -12,6 +12,7 @@ public class LevelTests {
 		Play.Frames(1, KeyCode.Space);
 		Play.Frames(40);
 		Assert.Contains("Day 1", Play.Texts());
+		Assert.Contains(Object.FindObjectsOfType<tk2dSprite>(), s => s.spriteName == "camp0001");
 		Play.Frames(200);
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Contains("GET READY", Play.Texts());
