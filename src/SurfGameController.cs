@@ -104,7 +104,7 @@ public class SurfGameController : MonoBehaviour {
 				draw = (Mathf.FloorToInt((Mathf.Sin(Time.time * period) + 1) * 2) > 0);
 				instructText.SetActive(draw);
 			}
-		} else {
+		} else if (instructText != null) {
 			instructText.SetActive(false);
 		}
 	}

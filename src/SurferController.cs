@@ -203,8 +203,6 @@ public class SurferController : MonoBehaviour
 		gameModel = GameModel.GetInstance();
 		gameController.AddSurfer(this);
 
-		surfSpeed = initialSurfSpeed;
-		
 		spriteAnimator.Play();
 		spriteAnimator.Pause();
 
@@ -246,6 +244,7 @@ public class SurferController : MonoBehaviour
 			totalTrickPoints += Random.Range(100, 200);
 			initialSurfSpeed += Random.Range(0, 20);
 		}
+		surfSpeed = initialSurfSpeed;
 
 		for (int i = 0; i < animSettings.numWakes; i++) {
 			GameObject newWave = Instantiate(animSettings.wavePrefab, Vector3.one, Quaternion.identity) as GameObject;
@@ -260,10 +259,12 @@ public class SurferController : MonoBehaviour
 		sprayOne = MakeSprayObj();
 		sprayOneAnim = sprayOne.GetComponentInChildren<tk2dSprite>().GetComponent<tk2dSpriteAnimator>();
 		sprayOneAnim.gameObject.SetActive(false);
+		sprayOneAnim.AnimationCompleted += OnSprayDone;
 
 		sprayTwo = MakeSprayObj();
 		sprayTwoAnim = sprayTwo.GetComponentInChildren<tk2dSprite>().GetComponent<tk2dSpriteAnimator>();
 		sprayTwoAnim.gameObject.SetActive(false);
+		sprayTwoAnim.AnimationCompleted += OnSprayDone;
 	}
 
 	private void OnSprayDone(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip) {
@@ -280,13 +281,11 @@ public class SurferController : MonoBehaviour
 		sprayOne.transform.position = transform.position;
 		sprayOneAnim.gameObject.SetActive(true);
 		sprayOneAnim.PlayFrom(0);
-		sprayOneAnim.AnimationCompleted += OnSprayDone;
 		
 		sprayTwo.transform.rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg - 110, Vector3.forward);
 		sprayTwo.transform.position = transform.position;
 		sprayTwoAnim.gameObject.SetActive(true);
 		sprayTwoAnim.PlayFrom(0);
-		sprayTwoAnim.AnimationCompleted += OnSprayDone;
 		
 	}
 
