@@ -46,7 +46,7 @@ public class AISurferController : MonoBehaviour
 		targetAngle = surfer.angle;
 
 		// Adds 0 to 999 points, since the int overload of Random.Range excludes the maximum.
-		surfer.totalTrickPoints = surfer.totalTrickPoints + Random.Range( 0, 1000 );
+		surfer.totalTrickPoints += Random.Range( 0, 1000 );
 	}
 
 	void Update()
@@ -55,7 +55,7 @@ public class AISurferController : MonoBehaviour
 
 		// Angles are stored in radians but MoveTowardsAngle works in degrees, so convert in and
 		// back. The turn takes the shorter way round, at most TurnSpeed radians per second.
-		surfer.angle = Mathf.MoveTowardsAngle( surfer.angle * 57.29578f, targetAngle * 57.29578f, surfer.TurnSpeed * Time.deltaTime * 57.29578f ) * 0.017453292f;
+		surfer.angle = Mathf.MoveTowardsAngle( surfer.angle * Mathf.Rad2Deg, targetAngle * Mathf.Rad2Deg, surfer.TurnSpeed * Time.deltaTime * Mathf.Rad2Deg ) * Mathf.Deg2Rad;
 
 		Debug.DrawLine( transform.position, transform.position + new Vector3( Mathf.Cos( targetAngle ) * 100f,
 		                                                                    Mathf.Sin( targetAngle ) * 100f,

@@ -57,7 +57,8 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float PI = (float)Math.PI;
-		public const float Rad2Deg = 180f / PI;
+		public const float Rad2Deg = 57.29578f;
+		public const float Deg2Rad = 0.017453292f;
 
 		public static float Sin (float f) { return (float)Math.Sin(f); }
 		public static float Cos (float f) { return (float)Math.Cos(f); }
