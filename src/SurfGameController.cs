@@ -134,7 +134,6 @@ public class SurfGameController : MonoBehaviour {
 		newText.transform.position = position;
 		BonusText bt = newText.GetComponent<BonusText>();
 		bt.Init(message, color, scale);
-		tk2dTextMesh tm = newText.GetComponent<tk2dTextMesh>();
 		lastBonusTextTime = Time.time;
 		Vector3 pos = newText.transform.position;
 		if (lastBonusText != null) {

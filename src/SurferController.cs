@@ -335,9 +335,7 @@ public class SurferController : MonoBehaviour
 	}
 
 	private Vector3 WrenchPos() {
-		Vector3 target;
-		target = new Vector3();
-		target = transform.position;
+		Vector3 target = transform.position;
 		target.x += Mathf.Cos(angle) * wrenchDist;
 		target.y += Mathf.Sin(angle) * wrenchDist;
 		return target;
