@@ -10,10 +10,10 @@ public class TitleSceneController : MonoBehaviour {
 			SoundKit.instance.backgroundSound.audioSource.volume = 1.0f;
 		}
 		
-		StartCoroutine(Blah ());
+		StartCoroutine(WaitForKeyAndStart ());
 	}
 	
-	IEnumerator Blah () {
+	IEnumerator WaitForKeyAndStart () {
 		yield return 0;
 		yield return 0;
 		yield return 0;
